@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using System.IO.Compression;
+using System.Collections.Generic;
+using Weldevia.NAntWizard.Licensing;
+using Weldevia.NAntWizard.Core.BuildProcess;
+using Weldevia.NAntWizard.Core.ProjectDomain;
+
+namespace Weldevia.NAntWizard.UI
+{
+    /// <summary>
+    /// Provides application entry point.
+    /// </summary>
+    internal static class Program
+    {
+        [STAThread]
+        private static void Main()
+        {
+            AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+            AppDomain.CurrentDomain.AssemblyResolve += OnAssemblyResolve;
+
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+
+            FileSystem executionFileSystem = new NativeFileSystem(Application.StartupPath);
+            string settingsDirectoryPath = Application.UserAppDataPath;
+            Directory.CreateDirectory(settingsDirectoryPath);
+            FileSystem settingsFileSystem = new NativeFileSystem(settingsDirectoryPath);
+            using (ObjectStorage configurationStorage = new ObjectStorage(settingsFileSystem))
+            {
+                MainForm mainForm = new MainForm(
+                    new ProjectSearcher(executionFileSystem),
+                    new NAntRunner(executionFileSystem, new ExecutableSearcher(executionFileSystem, configurationStorage)),
+                    configurationStorage, new IdentityProvider(), new LicenseManager(executionFileSystem));
+                Application.Run(mainForm);
+            }
+        }
+
+        private static void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+            Exception exception = e.ExceptionObject as Exception;
+            string text = "Absolutely impossible error occured";
+            if (exception != null)
+            {
+                text = exception.Message + Environment.NewLine + exception.StackTrace;
+            }
+
+            new UnhandledExceptionDialog { Details = text }.ShowDialog();
+        }
+
+        private static Assembly OnAssemblyResolve(object sender, ResolveEventArgs e)
+        {
+            if (!e.Name.StartsWith("Qios.DevSuite"))
+            {
+                return null;
+            }
+
+            Stream compressedStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(
+                "Weldevia.NAntWizard.UI.Qios.DevSuite.Components.dll.gz");
+            if (compressedStream == null)
+            {
+                return null;
+            }
+
+            GZipStream decompressionStream = new GZipStream(compressedStream, CompressionMode.Decompress);
+            List<byte> DevSuiteAssemblyBytes = new List<byte>((int)compressedStream.Length * 4);
+            int @byte = decompressionStream.ReadByte();
+            while (@byte != -1)
+            {
+                DevSuiteAssemblyBytes.Add((byte)@byte);
+                @byte = decompressionStream.ReadByte();
+            }
+
+            return AppDomain.CurrentDomain.Load(DevSuiteAssemblyBytes.ToArray());
+        }
+    }
+}
