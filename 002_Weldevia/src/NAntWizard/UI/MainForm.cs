@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Qios.DevSuite.Components;
 using Weldevia.NAntWizard.Licensing;
+using LicenseManager = Weldevia.NAntWizard.Licensing.LicenseManager;
 using Weldevia.NAntWizard.UI.Steps;
 using Weldevia.NAntWizard.Core.BuildProcess;
 using Weldevia.NAntWizard.Core.ProjectDomain;

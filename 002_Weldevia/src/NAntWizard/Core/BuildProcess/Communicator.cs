@@ -41,12 +41,21 @@ namespace Weldevia.NAntWizard.Core.BuildProcess {
 			// simple argument types.
 			serverProvider.TypeFilterLevel = TypeFilterLevel.Low;
 
-			remotingChannel = new IpcChannel(properties, null, serverProvider, CreateCurrentUserDescriptor());
+			// Mono has neither the descriptor constructor nor WindowsIdentity.User, so the
+			// descriptor is made only on Windows, in a method Mono never compiles.
+			remotingChannel = Environment.OSVersion.Platform == PlatformID.Unix
+				? new IpcChannel(properties, null, serverProvider)
+				: CreateCurrentUserChannel(properties, serverProvider);
 			ChannelServices.RegisterChannel(remotingChannel, false);
 
 			// register IpcFrontEnd class as WellKnown (i.e. create object automatically on client call)
 			RemotingConfiguration.RegisterWellKnownServiceType(typeof(IpcFrontEnd), "WizardFrontEnd",
 				WellKnownObjectMode.SingleCall);
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		private static IpcChannel CreateCurrentUserChannel(IDictionary properties, BinaryServerFormatterSinkProvider serverProvider) {
+			return new IpcChannel(properties, null, serverProvider, CreateCurrentUserDescriptor());
 		}
 
 		/// <summary>

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using Qios.DevSuite.Components;
 using Weldevia.NAntWizard.Core.BuildProcess;
-using Weldevia.NAntWizard.Core.Data;
 using Weldevia.NAntWizard.Core.ProjectDomain;
 using Weldevia.NAntWizard.UI.QiosExtensions;
 
