@@ -30,9 +30,9 @@ namespace Weldevia.NAntWizard.Core.ProjectDomain {
 				using (Stream stream = fileLink.OpenRead()) {
 					using (XmlReader reader = XmlReader.Create(stream, settings)) {
 						reader.Read(); // Initialize
-						// ReadToNextSibling skips the XML declaration to reach the root. A root
-						// with any other name makes it return false.
-						bool fileNameEquals = reader.ReadToNextSibling("project");
+						// MoveToContent skips an XML declaration, if there is one, to reach the
+						// root. A root with any other name fails the check.
+						bool fileNameEquals = reader.MoveToContent() == XmlNodeType.Element && reader.Name == "project";
 						if (!fileNameEquals) {
 							throw new InvalidProjectFileException(
 								"Root xml-element must be a <project>");
