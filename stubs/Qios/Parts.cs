@@ -649,8 +649,13 @@ namespace Qios.DevSuite.Components {
 
 		internal abstract Control HostedControl { get; }
 
+		/// <summary>The control size, made taller where the control needs more height at that
+		/// width (a wrapped markup label).</summary>
 		internal override Size MeasureContent(Graphics graphics, Font font, Size available) {
-			return controlSize;
+			Control control = HostedControl;
+			if (!(control is QMarkupLabel))
+				return controlSize;
+			return new Size(controlSize.Width, Math.Max(controlSize.Height, control.GetPreferredSize(new Size(controlSize.Width, 0)).Height));
 		}
 
 		internal override void Arrange(Graphics graphics, Font font, Rectangle bounds) {

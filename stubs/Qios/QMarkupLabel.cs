@@ -107,7 +107,8 @@ namespace Qios.DevSuite.Components {
 				bool closing = match.Groups[1].Value == "/";
 				bool selfClosing = match.Groups[4].Value == "/";
 				QMarkupTextStyle custom = customStyles.Find(s => s.TagName == name);
-				if (name == "br" || (!closing && name == "p" && fragments.Count > 0)) {
+				bool afterBreak = fragments.Count == 0 || fragments[fragments.Count - 1].LineBreak;
+				if (name == "br" || (!closing && name == "p" && !afterBreak)) {
 					fragments.Add(new Fragment { LineBreak = true });
 					plain.Append(Environment.NewLine);
 				}
@@ -128,7 +129,26 @@ namespace Qios.DevSuite.Components {
 			Invalidate();
 		}
 
-		private void Arrange(Graphics graphics) {
+		private static int Measure(Graphics graphics, string text, Font font) {
+			const TextFormatFlags flags = TextFormatFlags.NoPadding | TextFormatFlags.NoPrefix;
+			string trimmed = text.TrimEnd(' ');
+			int width = TextRenderer.MeasureText(graphics, trimmed, font, Size.Empty, flags).Width;
+			if (trimmed.Length < text.Length)
+				width += TextRenderer.MeasureText(graphics, "a a", font, Size.Empty, flags).Width - TextRenderer.MeasureText(graphics, "aa", font, Size.Empty, flags).Width;
+			return width;
+		}
+
+		/// <summary>The height the text needs when wrapped at the given width.</summary>
+		public override Size GetPreferredSize(Size proposedSize) {
+			using (Graphics graphics = CreateGraphics())
+				return new Size(proposedSize.Width, Arrange(graphics, proposedSize.Width > 0 ? proposedSize.Width : ClientSize.Width));
+		}
+
+		private int Arrange(Graphics graphics) {
+			return Arrange(graphics, ClientSize.Width);
+		}
+
+		private int Arrange(Graphics graphics, int width) {
 			int x = 0, y = 0, lineHeight = BaseFont.Height;
 			foreach (Fragment fragment in fragments) {
 				if (fragment.LineBreak) {
@@ -137,8 +157,8 @@ namespace Qios.DevSuite.Components {
 					lineHeight = BaseFont.Height;
 					continue;
 				}
-				Size size = TextRenderer.MeasureText(graphics, fragment.Text, fragment.Font, Size.Empty, TextFormatFlags.NoPadding | TextFormatFlags.NoPrefix);
-				if (x > 0 && x + size.Width > ClientSize.Width) {
+				Size size = new Size(Measure(graphics, fragment.Text, fragment.Font), fragment.Font.Height);
+				if (x > 0 && x + size.Width > width) {
 					x = 0;
 					y += lineHeight;
 					lineHeight = BaseFont.Height;
@@ -149,6 +169,7 @@ namespace Qios.DevSuite.Components {
 				x += size.Width;
 				lineHeight = Math.Max(lineHeight, size.Height);
 			}
+			return x > 0 ? y + lineHeight : y;
 		}
 
 		protected override void OnPaint(PaintEventArgs e) {

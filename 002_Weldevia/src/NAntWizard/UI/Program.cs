@@ -19,6 +19,8 @@ namespace Weldevia.NAntWizard.UI
         private static void Main()
         {
             AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+            // Exceptions in the UI thread's event handlers come here, not to the domain's event.
+            Application.ThreadException += (sender, e) => OnUnhandledException(sender, new UnhandledExceptionEventArgs(e.Exception, false));
             AppDomain.CurrentDomain.AssemblyResolve += OnAssemblyResolve;
 
             Application.EnableVisualStyles();
