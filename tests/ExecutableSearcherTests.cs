@@ -25,7 +25,7 @@ namespace Weldevia.Tests
 
                 folder.Write("BuildTools/NAnt-0.92/NAnt.exe", "");
                 ExecutableSearcher fresh = new ExecutableSearcher(fs, storage);
-                Assert.EndsWith(@"BuildTools\NAnt-0.92\NAnt.exe", fresh.GetPath());
+                Assert.EndsWith("BuildTools/NAnt-0.92/NAnt.exe", fresh.GetPath().Replace('\\', '/'));
             }
         }
     }

@@ -117,7 +117,10 @@ namespace Weldevia
         {
             Contract.CheckNotNull(path);
 
-            return NormalizePath(Path.Combine(workingDirectory, path));            
+            string fullPath = NormalizePath(Path.Combine(workingDirectory, path));
+            // Outside Windows the system takes forward slashes only, for example where the path
+            // starts a process or goes to the shell.
+            return Path.DirectorySeparatorChar == '/' ? fullPath.Replace('\\', '/') : fullPath;
         }
 
         public override bool FileExists(string path)

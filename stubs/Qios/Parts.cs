@@ -702,6 +702,10 @@ namespace Qios.DevSuite.Components {
 	public class QCompositeItemInputBox : QHostingPart {
 		private readonly QInputBox inputBox = new QInputBox();
 
+		public QCompositeItemInputBox() {
+			ControlSize = new Size(100, 20);
+		}
+
 		public QInputBox InputBox { get { return inputBox; } }
 
 		internal override Control HostedControl { get { return inputBox; } }

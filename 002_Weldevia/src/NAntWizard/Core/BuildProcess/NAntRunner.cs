@@ -259,9 +259,9 @@ namespace Weldevia.NAntWizard.Core.BuildProcess {
 
 		private void OnArtifactExposed(object sender, ArtifactExposedRawEventArgs e) {
 			// A relative artifact path is resolved against the build file's directory and then the
-			// project basedir. This requires project to be non-null, which holds only while a
-			// build is running.
-			string filePath = fileSystem.CombinePaths(fileSystem.GetParentDirectory(project.FilePath), project.BaseDirectory, e.FilePath);
+			// project basedir, if it has one. This requires project to be non-null, which holds
+			// only while a build is running.
+			string filePath = fileSystem.CombinePaths(fileSystem.GetParentDirectory(project.FilePath), project.BaseDirectory ?? "", e.FilePath);
 			filePath = fileSystem.NormalizePath(filePath);
 			Artifact artifact = new Artifact(new FileLink(fileSystem, filePath), e.Alias);
 			SafeInvoke(artifactExposedDelegate, new ArtifactExposedEventArgs(artifact));
