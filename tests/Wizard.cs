@@ -20,6 +20,10 @@ namespace Weldevia.Tests
     {
         public Wizard(string folder, FileSystem settings)
         {
+            // A process runs one wizard, whose runner stays subscribed to the IPC endpoint; the
+            // tests make many, so the earlier runners' subscriptions are dropped.
+            typeof(NAntRunner).Assembly.GetType("Weldevia.NAntWizard.Core.BuildProcess.Communicator")
+                .GetField("artifactExposedDelegate", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             FileSystem files = new NativeFileSystem(folder);
             Storage = new ObjectStorage(settings);
             Form = new MainForm(

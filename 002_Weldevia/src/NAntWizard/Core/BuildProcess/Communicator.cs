@@ -49,8 +49,10 @@ namespace Weldevia.NAntWizard.Core.BuildProcess {
 			ChannelServices.RegisterChannel(remotingChannel, false);
 
 			// register IpcFrontEnd class as WellKnown (i.e. create object automatically on client call)
-			RemotingConfiguration.RegisterWellKnownServiceType(typeof(IpcFrontEnd), "WizardFrontEnd",
-				WellKnownObjectMode.SingleCall);
+			// once: the registration outlives StopHosting, and a second one is refused.
+			if (RemotingConfiguration.GetRegisteredWellKnownServiceTypes().Length == 0)
+				RemotingConfiguration.RegisterWellKnownServiceType(typeof(IpcFrontEnd), "WizardFrontEnd",
+					WellKnownObjectMode.SingleCall);
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
