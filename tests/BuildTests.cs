@@ -18,6 +18,7 @@ namespace Weldevia.Tests
 <project name='App' default='second'>
   <description>d</description>
   <tweak-property name='greeting'/>
+  <property name='greeting' value='world'/>
   <target name='first' description='one'><echo message='hello ${greeting}'/></target>
   <target name='second' depends='first' description='two'>
     <expose-artifact path='out\app.txt' alias='The app'/>
@@ -120,6 +121,63 @@ namespace Weldevia.Tests
                 wizard.Next();
                 Assert.Equal(output, Output(wizard));
                 Assert.Equal(2, Wizard.Get<HeadedList>(wizard.BuildStep, "artifactList").ListItems.Count);
+            }
+        }
+
+        [Fact]
+        public void AnExistingArtifactOpensWithTheShell()
+        {
+            using (TempFolder folder = Folder())
+            using (TempFolder bin = new TempFolder())
+            using (Wizard wizard = new Wizard(folder.Path, new MemoryFileSystem()))
+            {
+                string opened = Path.Combine(bin.Path, "opened");
+                bin.Write("xdg-open", "#!/bin/sh\necho \"$1\" >> '" + opened + "'\n");
+                Process.Start("chmod", "+x " + Path.Combine(bin.Path, "xdg-open")).WaitForExit();
+                string path = Environment.GetEnvironmentVariable("PATH");
+                Environment.SetEnvironmentVariable("PATH", bin.Path + ":" + path);
+                try
+                {
+                    wizard.Next();
+                    wizard.Next();
+                    Build(wizard);
+                    Assert.True(Wizard.WaitFor(() => Finished(wizard)));
+                    HeadedList list = Wizard.Get<HeadedList>(wizard.BuildStep, "artifactList");
+                    foreach (ArtifactItem item in list.ListItems.Cast<ArtifactItem>().Reverse())
+                    {
+                        item.Activate(QCompositeActivationType.Mouse);
+                    }
+
+                    Assert.True(Wizard.WaitFor(() => File.Exists(opened)));
+                    Wizard.WaitFor(() => false, 300);
+                    Assert.Equal(new[] { Path.Combine(folder.Path, "out", "app.txt") }, File.ReadAllLines(opened));
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("PATH", path);
+                }
+            }
+        }
+
+        [Fact]
+        public void WordWrapIsRemembered()
+        {
+            using (TempFolder folder = Folder())
+            {
+                MemoryFileSystem settings = new MemoryFileSystem();
+                using (Wizard wizard = new Wizard(folder.Path, settings))
+                {
+                    wizard.Next();
+                    wizard.Next();
+                    Assert.True(Wizard.Get<QCompositeItemInputBox>(wizard.BuildStep, "nantOutputBox").InputBox.WordWrap);
+                    Wizard.Get<HeaderButton>(wizard.BuildStep, "toggleWordWrapButton").Activate(QCompositeActivationType.Mouse);
+                }
+                using (Wizard wizard = new Wizard(folder.Path, settings))
+                {
+                    wizard.Next();
+                    wizard.Next();
+                    Assert.False(Wizard.Get<QCompositeItemInputBox>(wizard.BuildStep, "nantOutputBox").InputBox.WordWrap);
+                }
             }
         }
 

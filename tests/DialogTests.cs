@@ -65,6 +65,40 @@ namespace Weldevia.Tests
         }
 
         [Fact]
+        public void AnUnexpectedErrorShowsItsMessageAndStackTrace()
+        {
+            string details = null;
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                UnhandledExceptionDialog dialog = Application.OpenForms.OfType<UnhandledExceptionDialog>().FirstOrDefault();
+                if (dialog != null)
+                {
+                    timer.Stop();
+                    details = dialog.Details;
+                    dialog.Close();
+                }
+            };
+            timer.Start();
+            Exception error;
+            try
+            {
+                throw new InvalidOperationException("boom");
+            }
+            catch (InvalidOperationException e)
+            {
+                error = e;
+            }
+
+            Type program = typeof(MainForm).Assembly.GetType("Weldevia.NAntWizard.UI.Program");
+            program.GetMethod("OnUnhandledException", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { null, new UnhandledExceptionEventArgs(error, false) });
+
+            Assert.StartsWith("boom", details);
+            Assert.Contains("AnUnexpectedErrorShowsItsMessageAndStackTrace", details);
+        }
+
+        [Fact]
         public void AboutShowsTheVersionAndTheLicenseDescription()
         {
             MemoryFileSystem fs = new MemoryFileSystem();
