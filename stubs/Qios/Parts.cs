@@ -515,13 +515,13 @@ namespace Qios.DevSuite.Components {
 		private string Shown { get { return title.Replace("&&", "\u0001").Replace("&", "").Replace('\u0001', '&'); } }
 
 		internal override Size MeasureContent(Graphics graphics, Font font, Size available) {
-			return TextRenderer.MeasureText(graphics, Shown, font);
+			return TextRenderer.MeasureText(graphics, Shown, font, Size.Empty, TextFormatFlags.NoPrefix);
 		}
 
 		internal override void Paint(Graphics graphics, Font font) {
 			ControlPaint.DrawButton(graphics, Bounds, Enabled ? ButtonState.Normal : ButtonState.Inactive);
 			TextRenderer.DrawText(graphics, Shown, font, Bounds, Enabled ? SystemColors.ControlText : SystemColors.GrayText,
-				TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+				TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPrefix);
 		}
 
 		internal override QCompositeItem FindItemAt(Point point) {
