@@ -188,7 +188,6 @@ namespace Qios.DevSuite.Components {
 			QCompositeControl control = item.ParentControl;
 			item.Parent = null;
 			item.OwnerControl = null;
-			item.UpdateHostedControls();
 			if (control != null)
 				control.OnPartRemoved(item);
 			Changed(item);
@@ -522,10 +521,6 @@ namespace Qios.DevSuite.Components {
 			ControlPaint.DrawButton(graphics, Bounds, Enabled ? ButtonState.Normal : ButtonState.Inactive);
 			TextRenderer.DrawText(graphics, Shown, font, Bounds, Enabled ? SystemColors.ControlText : SystemColors.GrayText,
 				TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPrefix);
-		}
-
-		internal override QCompositeItem FindItemAt(Point point) {
-			return Bounds.Contains(point) ? this : null;
 		}
 	}
 
