@@ -62,7 +62,7 @@ namespace Weldevia.NAntWizard.UI
 
         private void OnOnlineHelpMenuItemClick(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start("http://www.buildassistant.example/help/");
+            NativeMethods.ShellExecute(IntPtr.Zero, "open", "http://www.buildassistant.example/help/", null, null, NativeMethods.SW.SHOWNORMAL);
         }
 
         private void OnRegisterMenuItemClick(object sender, EventArgs e)

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Reflection;
-using System.Diagnostics;
 using Qios.DevSuite.Components;
 
 namespace Weldevia.NAntWizard.UI.QiosExtensions
@@ -73,7 +72,7 @@ namespace Weldevia.NAntWizard.UI.QiosExtensions
 
 			// Whether redirected, or no modifications were made, start the process that
 			// launches the link.
-			Process.Start(hrefValue);
+			NativeMethods.ShellExecute(IntPtr.Zero, "open", hrefValue, null, null, NativeMethods.SW.SHOWNORMAL);
         }
         #endregion
 	}
