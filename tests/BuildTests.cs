@@ -128,34 +128,20 @@ namespace Weldevia.Tests
         public void AnExistingArtifactOpensWithTheShell()
         {
             using (TempFolder folder = Folder())
-            using (TempFolder bin = new TempFolder())
+            using (RecordingShell shell = new RecordingShell())
             using (Wizard wizard = new Wizard(folder.Path, new MemoryFileSystem()))
             {
-                string opened = Path.Combine(bin.Path, "opened");
-                bin.Write("xdg-open", "#!/bin/sh\necho \"$1\" >> '" + opened + "'\n");
-                Process.Start("chmod", "+x " + Path.Combine(bin.Path, "xdg-open")).WaitForExit();
-                string path = Environment.GetEnvironmentVariable("PATH");
-                Environment.SetEnvironmentVariable("PATH", bin.Path + ":" + path);
-                try
+                wizard.Next();
+                wizard.Next();
+                Build(wizard);
+                Assert.True(Wizard.WaitFor(() => Finished(wizard)));
+                HeadedList list = Wizard.Get<HeadedList>(wizard.BuildStep, "artifactList");
+                foreach (ArtifactItem item in list.ListItems.Cast<ArtifactItem>().Reverse())
                 {
-                    wizard.Next();
-                    wizard.Next();
-                    Build(wizard);
-                    Assert.True(Wizard.WaitFor(() => Finished(wizard)));
-                    HeadedList list = Wizard.Get<HeadedList>(wizard.BuildStep, "artifactList");
-                    foreach (ArtifactItem item in list.ListItems.Cast<ArtifactItem>().Reverse())
-                    {
-                        item.Activate(QCompositeActivationType.Mouse);
-                    }
+                    item.Activate(QCompositeActivationType.Mouse);
+                }
 
-                    Assert.True(Wizard.WaitFor(() => File.Exists(opened)));
-                    Wizard.WaitFor(() => false, 300);
-                    Assert.Equal(new[] { Path.Combine(folder.Path, "out", "app.txt") }, File.ReadAllLines(opened));
-                }
-                finally
-                {
-                    Environment.SetEnvironmentVariable("PATH", path);
-                }
+                Assert.Equal(new[] { Path.Combine(folder.Path, "out", "app.txt") }, shell.Opened(1));
             }
         }
 

@@ -1,7 +1,10 @@
+using System;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Qios.DevSuite.Components;
+using Weldevia.NAntWizard.UI;
+using Weldevia.NAntWizard.UI.QiosExtensions;
 using Xunit;
 
 namespace Weldevia.Tests
@@ -46,6 +49,48 @@ namespace Weldevia.Tests
                 {
                     Assert.Equal(placement, wizard.Form.DesktopBounds);
                 }
+            }
+        }
+
+        [Fact]
+        public void OnlineHelpAndDocumentationLinksGoToTheShell()
+        {
+            using (TempFolder folder = new TempFolder())
+            using (RecordingShell shell = new RecordingShell())
+            using (Wizard wizard = new Wizard(folder.Path, new MemoryFileSystem()))
+            {
+                Wizard.Get<ToolStripMenuItem>(wizard.Form, "onlineHelpMenuItem").PerformClick();
+                Assert.Equal(new[] { "http://www.buildassistant.example/help/" }, shell.Opened(1));
+
+                Timer timer = new Timer { Interval = 50 };
+                timer.Tick += delegate
+                {
+                    AboutDialog dialog = Application.OpenForms.OfType<AboutDialog>().FirstOrDefault();
+                    if (dialog == null)
+                    {
+                        return;
+                    }
+                    timer.Stop();
+                    MarkupLabel license = Wizard.Get<MarkupLabel>(dialog, "licenseLabel");
+                    license.Refresh();
+                    // Points along the label until the cursor shows a link, and clicks there.
+                    Point link = Point.Empty;
+                    for (int y = 0; y < license.Height && license.Cursor != Cursors.Hand; y += 2)
+                    {
+                        for (int x = 0; x < license.Width && license.Cursor != Cursors.Hand; x += 2)
+                        {
+                            link = new Point(x, y);
+                            Wizard.Call(license, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+                        }
+                    }
+                    Wizard.Call(license, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, link.X, link.Y, 0));
+                    dialog.Close();
+                };
+                timer.Start();
+                Wizard.Call(wizard.Form, "OnAboutMenuItemClick", wizard.Form, EventArgs.Empty);
+
+                Version version = typeof(MainForm).Assembly.GetName().Version;
+                Assert.Equal("http://www.help-site.example/help/" + version + "/licensing.html", shell.Opened(2)[1]);
             }
         }
     }
