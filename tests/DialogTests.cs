@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Windows.Forms;
 using Qios.DevSuite.Components;
 using Weldevia.NAntWizard.Licensing;
@@ -16,15 +15,8 @@ namespace Weldevia.Tests
         private static string Register(Wizard wizard, string key)
         {
             string message = null;
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += delegate
+            Wizard.WhenOpen<RegisterDialog>(dialog =>
             {
-                RegisterDialog dialog = Application.OpenForms.OfType<RegisterDialog>().FirstOrDefault();
-                if (dialog == null)
-                {
-                    return;
-                }
-                timer.Stop();
                 QCompositeItemInputBox keyBox = Wizard.Get<QCompositeItemInputBox>(dialog, "keyInputBox");
                 QCompositeButton verify = Wizard.Get<QCompositeButton>(dialog, "verifySaveButton");
                 keyBox.InputBox.Text = "   ";
@@ -34,9 +26,7 @@ namespace Weldevia.Tests
                 Func<string> answer = Wizard.AnswerMessageBox();
                 verify.Activate(QCompositeActivationType.Mouse);
                 message = answer();
-                dialog.Close();
-            };
-            timer.Start();
+            });
             Wizard.Call(wizard.Form, "OnRegisterMenuItemClick", wizard.Form, EventArgs.Empty);
             return message;
         }
@@ -68,18 +58,7 @@ namespace Weldevia.Tests
         public void AnUnexpectedErrorShowsItsMessageAndStackTrace()
         {
             string details = null;
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += delegate
-            {
-                UnhandledExceptionDialog dialog = Application.OpenForms.OfType<UnhandledExceptionDialog>().FirstOrDefault();
-                if (dialog != null)
-                {
-                    timer.Stop();
-                    details = dialog.Details;
-                    dialog.Close();
-                }
-            };
-            timer.Start();
+            Wizard.WhenOpen<UnhandledExceptionDialog>(dialog => details = dialog.Details);
             Exception error;
             try
             {

@@ -62,15 +62,8 @@ namespace Weldevia.Tests
                 Wizard.Get<ToolStripMenuItem>(wizard.Form, "onlineHelpMenuItem").PerformClick();
                 Assert.Equal(new[] { "http://www.buildassistant.example/help/" }, shell.Opened(1));
 
-                Timer timer = new Timer { Interval = 50 };
-                timer.Tick += delegate
+                Wizard.WhenOpen<AboutDialog>(dialog =>
                 {
-                    AboutDialog dialog = Application.OpenForms.OfType<AboutDialog>().FirstOrDefault();
-                    if (dialog == null)
-                    {
-                        return;
-                    }
-                    timer.Stop();
                     MarkupLabel license = Wizard.Get<MarkupLabel>(dialog, "licenseLabel");
                     license.Refresh();
                     // Points along the label until the cursor shows a link, and clicks there.
@@ -84,9 +77,7 @@ namespace Weldevia.Tests
                         }
                     }
                     Wizard.Call(license, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, link.X, link.Y, 0));
-                    dialog.Close();
-                };
-                timer.Start();
+                });
                 Wizard.Call(wizard.Form, "OnAboutMenuItemClick", wizard.Form, EventArgs.Empty);
 
                 Version version = typeof(MainForm).Assembly.GetName().Version;

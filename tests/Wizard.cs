@@ -107,6 +107,23 @@ namespace Weldevia.Tests
             return true;
         }
 
+        /// <summary>Once a form of the given type is open, acts on it and closes it.</summary>
+        public static void WhenOpen<T>(Action<T> act) where T : Form
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+                if (form != null)
+                {
+                    timer.Stop();
+                    act(form);
+                    form.Close();
+                }
+            };
+            timer.Start();
+        }
+
         /// <summary>Closes the next message box that opens and returns its text.</summary>
         public static Func<string> AnswerMessageBox()
         {

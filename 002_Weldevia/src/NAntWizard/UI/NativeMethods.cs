@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace Weldevia.NAntWizard.UI {
     /// <summary>
-    /// Win32 imports used by the font loader, the artifact icons and the artifact launcher.
+    /// Win32 imports used by the font loader, the artifact icons and the launcher of artifacts and links.
     /// </summary>
     internal static class NativeMethods {
         /// <summary>
