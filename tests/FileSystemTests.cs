@@ -29,6 +29,8 @@ namespace Weldevia.Tests
             Assert.True(native.IsPathRooted("C:x"));
             Assert.Equal(@"C:\", native.GetPathRoot(@"C:\a"));
             Assert.Equal(@"C:\", native.NormalizePath(@"C:\a\.."));
+            Assert.Equal(@"C:\x\y", native.NormalizePath(@"C:x\y"));
+            Assert.Equal(@"C:\", native.GetParentDirectory("C:x"));
         }
 
         [Fact]
@@ -54,6 +56,7 @@ namespace Weldevia.Tests
             fs.DeleteFile(@"\w\sub\deep\c.txt");
             Assert.True(sub.FileExists(@"\deep\c.txt"));
             Assert.Throws<DirectoryNotFoundException>(() => fs.GetSubsystem(@"\none"));
+            Assert.Equal("1", fs.GetSubsystem(@"\").ReadAllText(@"w\a.txt"));
         }
 
         [Fact]
@@ -70,6 +73,9 @@ namespace Weldevia.Tests
                 Assert.Equal(new[] { @"MyBuild/y.build" }, fs.GetFiles(".", @"*Build*\*.build").Select(p => p.Replace('\\', '/')));
                 Assert.Equal(new[] { @"MyBuild/Tools/z.build" }, fs.GetFiles("MyBuild", @"Tools\*").Select(p => p.Replace('\\', '/')));
                 Assert.True(fs.GetSubsystem("MyBuild").FileExists("y.build"));
+                fs.CreateFile("x.build", "longer content");
+                fs.CreateFile("x.build", "short");
+                Assert.Equal("short", fs.ReadAllText("x.build"));
             }
         }
 
@@ -122,6 +128,9 @@ namespace Weldevia.Tests
             {
                 storage.Pull<ExecutableSearcherConfiguration>("a").FallbackPath = "first";
                 storage.Put(new ExecutableSearcherConfiguration { FallbackPath = "second" }, "b");
+                storage.Put(new ExecutableSearcherConfiguration { FallbackPath = "ab" }, "a", "b");
+                storage.Put(new ExecutableSearcherConfiguration { FallbackPath = "ba" }, "b", "a");
+                storage.Put(new ExecutableSearcherConfiguration { FallbackPath = "cc" }, "c", "c");
                 Assert.Empty(fs.GetFiles(@"\", "*"));
             }
 
@@ -129,12 +138,27 @@ namespace Weldevia.Tests
             Assert.Equal("first", again.Pull<ExecutableSearcherConfiguration>("a").FallbackPath);
             Assert.Equal("second", again.Pull<ExecutableSearcherConfiguration>("b").FallbackPath);
             Assert.Null(again.Pull<ExecutableSearcherConfiguration>("c").FallbackPath);
+            Assert.Equal("ab", again.Pull<ExecutableSearcherConfiguration>("a", "b").FallbackPath);
+            Assert.Equal("ba", again.Pull<ExecutableSearcherConfiguration>("b", "a").FallbackPath);
+            Assert.Null(again.Pull<ExecutableSearcherConfiguration>().FallbackPath);
+
+            // Left to the finalizer, an instance does not reach the file system from its thread.
+            PutAndDrop(fs);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            Assert.Null(again.Pull<ExecutableSearcherConfiguration>("d").FallbackPath);
 
             foreach (string file in fs.GetFiles(@"\", "*"))
             {
                 fs.WriteAllText(file, "not xml");
             }
             Assert.Null(new ObjectStorage(fs).Pull<ExecutableSearcherConfiguration>("a").FallbackPath);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void PutAndDrop(FileSystem fs)
+        {
+            new ObjectStorage(fs).Put(new ExecutableSearcherConfiguration { FallbackPath = "d" }, "d");
         }
 
         [Fact]

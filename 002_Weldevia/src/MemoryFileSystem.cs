@@ -175,8 +175,9 @@ namespace Weldevia
                 throw new DirectoryNotFoundException(directoryPath);
             }            
 
-            // The trailing backslash stops "\ab" from matching a sibling such as "\abc".
-            string parentPath = GetCanonicalPath(directoryPath) + @"\";
+            // The trailing backslash stops "\ab" from matching a sibling such as "\abc". The root
+            // "\" already ends with one.
+            string parentPath = GetCanonicalPath(directoryPath).TrimEnd('\\') + @"\";
             MemoryFileSystem result = new MemoryFileSystem();
 
             foreach (string filepath in files.Keys)

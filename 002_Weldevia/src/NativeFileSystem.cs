@@ -39,9 +39,8 @@ namespace Weldevia
             Contract.CheckNotNull(filePath);
             Contract.CheckNotNull(content);
 
-            // File.OpenWrite does not truncate. Writing shorter content over a longer file leaves
-            // old bytes at the end.
-            using (FileStream stream = File.OpenWrite(GetFullPath(filePath)))
+            // FileMode.Create truncates a file that exists, so no old bytes are left at the end.
+            using (FileStream stream = new FileStream(GetFullPath(filePath), FileMode.Create, FileAccess.Write))
             {
                 using (StreamWriter writer = new StreamWriter(stream))
                 {

@@ -27,7 +27,7 @@ namespace Weldevia
         }
 
         /// <summary>
-        /// The finalizer also flushes, so it reaches the file system from the finalizer thread.
+        /// The finalizer does not flush: the file system may already be finalized by then.
         /// </summary>
         ~ObjectStorage()
         {
@@ -37,10 +37,7 @@ namespace Weldevia
         public void Dispose()
         {
             // This object stores only managed resources, 
-            // so we do not need a distinction between Dispose and Finalizer methods.
-
-            // Dispose form Finalizer has sence if FileSystem instance used 
-            // by ObjectStorage stores unmanaged resources, so is still alive
+            // so only Dispose flushes them; the finalizer leaves them alone.
 
             Dispose(true);
             GC.SuppressFinalize(this);
@@ -49,7 +46,10 @@ namespace Weldevia
         protected virtual void Dispose(bool disposing)
         {
             // Flush everything so it will be safe to throw away current instance
-            Flush();
+            if (disposing)
+            {
+                Flush();
+            }
         }
 
         /// <summary>
@@ -158,12 +158,12 @@ namespace Weldevia
 
         private static string GetFileName(Type type, IEnumerable cacheKey)
         {
-            // XOR of element hashes ignores order, and equal pairs cancel out. (a, a) gives the
-            // same name as ().
+            // Each element's hash is mixed with those before it, so order counts and equal pairs
+            // do not cancel out. A key of the type name alone keeps that name's hash.
             int hashCode = 0;
             foreach (object item in cacheKey)
             {
-                hashCode ^= item.GetHashCode();
+                hashCode = unchecked(hashCode * 31 + item.GetHashCode());
             }
 
             return string.Format(CultureInfo.InvariantCulture,

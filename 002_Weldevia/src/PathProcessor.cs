@@ -140,6 +140,13 @@ namespace Weldevia
                 return ".";            
             }
 
+            // A drive with a name right after the colon, as in "C:x", gets the backslash that its
+            // root "C:\" has, so the name is not taken for the root.
+            if (IsPathRooted(path) && !IsSlash(path[0]) && path.Length > 2 && !IsSlash(path[2]))
+            {
+                path = path.Insert(2, @"\");
+            }
+
             string[] tokens = path.Split('/', '\\');            
             // For a rooted path this is "" after a leading slash or "C:" for a drive, which the
             // root is rebuilt from.
