@@ -50,6 +50,9 @@ namespace Weldevia.Tests
             Target[] targets = project.GetTargets();
             Assert.Equal(new[] { "build", "compile", "init" }, targets.Select(t => t.Name).OrderBy(n => n));
             Target init = targets.Single(t => t.Name == "init");
+            Target compile = targets.Single(t => t.Name == "compile");
+            Assert.Same(compile, project.DefaultTarget.Dependencies[0]);
+            Assert.Equal(new[] { "build", "compile" }, init.Dependents.Select(t => t.Name).OrderBy(n => n));
             Assert.Equal("Prepares", init.Description);
             Assert.True(targets.Single(t => t.Name == "compile").IsPrivate);
             Assert.Equal(new[] { "compile", "init" },
@@ -76,9 +79,14 @@ namespace Weldevia.Tests
             Assert.Throws<InvalidProjectFileException>(() => new Project(new FileLink(fs, @"\p\a.build")).GetTargets());
             Assert.Throws<InvalidProjectFileException>(() => new Project(new FileLink(fs, @"\p\b.build")));
             Assert.Throws<InvalidProjectFileException>(() => new Project(new FileLink(fs, @"\p\c.build")));
-            InvalidProjectFileException missing = Assert.Throws<InvalidProjectFileException>(
-                () => new Project(new FileLink(fs, @"\p\d.build")).GetTargets());
+            fs.CreateFile(@"\p\e.build", "<project name='E'><include buildfile='f.build'/></project>");
+            fs.CreateFile(@"\p\f.build", "<project name='F'><include buildfile='..\\p\\e.build'/></project>");
+
+            Project d = new Project(new FileLink(fs, @"\p\d.build"));
+            InvalidProjectFileException missing = Assert.Throws<InvalidProjectFileException>(() => d.GetTargets());
             Assert.Contains("none.build", missing.Message);
+            Assert.Throws<InvalidProjectFileException>(() => d.GetProperties());
+            Assert.Throws<InvalidProjectFileException>(() => new Project(new FileLink(fs, @"\p\e.build")).GetTargets());
         }
 
         [Fact]

@@ -52,7 +52,7 @@ namespace Weldevia.NAntWizard.Core.ProjectDomain {
 						// The description is read only when it is the first child element, so a
 						// description placed later leaves the project private.
 						if (reader.NodeType == XmlNodeType.Element && reader.Name == "description") {
-							description = Squeeze(reader.ReadInnerXml());
+							description = Squeeze(reader.ReadString());
 						}
 					}
 				}

@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Xml;
+
+using Wintellect.PowerCollections;
 
 namespace Weldevia.NAntWizard.Core.ProjectDomain {
 	/// <summary>
@@ -10,6 +13,8 @@ namespace Weldevia.NAntWizard.Core.ProjectDomain {
 	internal class ProjectDocumentProvider {
 		private FileLink fileLink;
 		private XmlDocument document;
+		// Full paths of the files whose expansion includes this one
+		private List<string> includingPaths = new List<string>();
 
 		public ProjectDocumentProvider(FileLink fileLink) {
 			Contract.CheckNotNull(fileLink);
@@ -53,8 +58,15 @@ namespace Weldevia.NAntWizard.Core.ProjectDomain {
 					}
 				}
 
-				// Expand build file inclusions
-				ExpandInclusions();
+				// Expand build file inclusions. A failed expansion drops the document, so the next
+				// call throws too.
+				try {
+					ExpandInclusions();
+				}
+				catch {
+					document = null;
+					throw;
+				}
 			}
 			return document;
 		}
@@ -72,7 +84,8 @@ namespace Weldevia.NAntWizard.Core.ProjectDomain {
 			}
 
 			// Find inclusions
-			XmlNodeList includes = document.SelectNodes("/project/include[@buildfile]");
+			// Copied first, since each include is removed from the document below.
+			XmlNode[] includes = Algorithms.ToArray(Algorithms.TypedAs<XmlNode>(document.SelectNodes("/project/include[@buildfile]")));
 			foreach (XmlNode include in includes) {
 				// NOTE: Currently the code just inserts the content of the included file
 				//       into current xml document instead of evaluating includes while
@@ -94,9 +107,19 @@ namespace Weldevia.NAntWizard.Core.ProjectDomain {
 
 				// Load and get its document
 				FileLink includedFile = new FileLink(fileLink.FileSystem, filePath);
-				// Each included file is expanded recursively through its own provider. A cycle of
-				// includes would recurse without end.
+				// Each included file is expanded recursively through its own provider. A file that
+				// is already being expanded ends a cycle of includes.
 				ProjectDocumentProvider subprovider = new ProjectDocumentProvider(includedFile);
+				subprovider.includingPaths.AddRange(includingPaths);
+				subprovider.includingPaths.Add(fileLink.FileSystem.NormalizePath(fileLink.FullPath));
+				string includedPath = fileLink.FileSystem.NormalizePath(includedFile.FullPath);
+				if (subprovider.includingPaths.Exists(p => string.Equals(p, includedPath, System.StringComparison.OrdinalIgnoreCase))) {
+					string message = string.Format(
+						CultureInfo.InvariantCulture,
+						"Project file '{0}' is included in itself",
+						includedFile.FilePath);
+					throw new InvalidProjectFileException(message);
+				}
 				XmlDocument includedDocument = subprovider.GetDocument();
 
 				// Insert file content into current doucment

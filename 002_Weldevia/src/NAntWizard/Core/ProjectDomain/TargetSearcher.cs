@@ -23,7 +23,11 @@ namespace Weldevia.NAntWizard.Core.ProjectDomain {
 				foundTargets = new Dictionary<string, Target>();
 				XmlNodeList targetNodes = projectDocument.SelectNodes("/project/target[@name]");
 				foreach (XmlNode node in targetNodes) {
-					MapNode(node); // will register found target as a side-effect
+					// A target already mapped as a dependency of an earlier one is kept, so every
+					// link points at the one instance.
+					if (!foundTargets.ContainsKey(node.Attributes["name"].Value)) {
+						MapNode(node); // will register found target as a side-effect
+					}
 				}
 				result = GetCache();
 			}
@@ -48,7 +52,7 @@ namespace Weldevia.NAntWizard.Core.ProjectDomain {
 			string description = null;
 			// A nested description element takes precedence over the description attribute.
 			if (descrNode != null) {
-				description = descrNode.InnerXml;
+				description = descrNode.InnerText;
 			}
 			else if (descrAttr != null) {
 				description = descrAttr.Value;
@@ -68,8 +72,6 @@ namespace Weldevia.NAntWizard.Core.ProjectDomain {
 			}
 
 			Target target = new Target(name, description, dependencies.ToArray());
-			// A target already mapped as a dependency is replaced here when it is met again in
-			// document order. Targets built earlier still link to the old instance.
 			foundTargets[name] = target;
 			return target;
 		}
