@@ -218,6 +218,16 @@ namespace Weldevia.Tests
                 ok.Activate(QCompositeActivationType.Mouse);
                 Wizard.Pump();
                 Assert.Same(wizard.BuildStep, wizard.Shown);
+
+                // NAnt gone since it was found: the build does not start, and starts once it is back.
+                string tools = Path.Combine(elsewhere.Path, "Tools");
+                Directory.Move(tools, tools + ".away");
+                Assert.Throws<System.ComponentModel.Win32Exception>(() => Build(wizard));
+                Assert.True(Finished(wizard));
+                Directory.Move(tools + ".away", tools);
+                Build(wizard);
+                Assert.True(Wizard.WaitFor(() => Finished(wizard)), Output(wizard));
+                Assert.Equal("Success", Result(wizard));
             }
         }
 

@@ -133,7 +133,18 @@ namespace Weldevia.NAntWizard.Core.BuildProcess {
 				process.EnableRaisingEvents = true;
 				process.Exited += OnProcessExited;
 
-				process.Start();
+				// A process that does not start is dropped and hosting stops, so a later run can
+				// start.
+				try {
+					process.Start();
+				}
+				catch {
+					process.Dispose();
+					process = null;
+					Communicator.StopHosting();
+					this.project = null;
+					throw;
+				}
 				// Both streams must be read, otherwise NAnt can block once a pipe buffer fills up.
 				process.BeginOutputReadLine();
 				process.BeginErrorReadLine();

@@ -232,14 +232,20 @@ namespace Weldevia.NAntWizard.UI.Steps
 				progressLabel.Text = Properties.Resources.ProgressLabel_BuildStarted;
 				progressLabel.ForeColor = buildInProgressColor;
 
-				// A missing executable is swallowed here; buildRunning stays true and the button
-				// stays in stop mode.
 				try
 				{
 					nantRunner.RunAsync(selectedProjectProvider.Selection, selectedTargetsProvider.GetSelection(), propertySpecificationProvider.GetSpecification());
 				}
-				catch (NAntExecutableNotFoundException)
+				catch (Exception exception)
 				{
+					// A build that does not start leaves the button ready to start one. A missing
+					// executable activates the step again, which shows the pane that asks for it.
+					buildRunning = false;
+					controlButtonImage.Image = Properties.Resources.BuildButton;
+					if (!(exception is NAntExecutableNotFoundException))
+						throw;
+					RequestReactivation(new StepActivatingEventArgs(this));
+					return;
 				}
 				
 				// Recorded after starting so the next activation can tell whether the current
