@@ -71,6 +71,12 @@ namespace Weldevia.Tests
                 {
                     Assert.Equal("Hidden", wizard.ProjectStep.Selection.Name);
                     Assert.True(Item(wizard, "Hidden").Visible);
+
+                    // A list disposed while its form stays open gets none of the form's wheel turns.
+                    HeadedList list = List(wizard.ProjectStep, "listBox");
+                    Wizard.Call(list, "OnMouseEnter", System.EventArgs.Empty);
+                    list.Dispose();
+                    Wizard.Call(wizard.Form, "OnMouseWheel", new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.None, 0, 0, 0, -120));
                 }
             }
         }

@@ -43,7 +43,7 @@ namespace Weldevia.NAntWizard.UI {
             FontCollection.AddMemoryFont(buffer, length);
             uint fontCount = 0;
             NativeMethods.AddFontMemResourceEx(buffer, (uint)length, IntPtr.Zero, ref fontCount);
-            Marshal.FreeHGlobal(buffer);
+            // The buffer is kept, not freed: the collection reads the font from it while it lives.
             // Returns the first family in the collection, so this is only right while a single
             // font is loaded.
             return fontCollection.Families[0];

@@ -74,8 +74,10 @@ namespace Weldevia.NAntWizard.UI
 
         private void OnAboutMenuItemClick(object sender, EventArgs e)
         {
-            AboutDialog dialog = new AboutDialog(this.licenseManager);
-            dialog.ShowDialog(this);
+            using (AboutDialog dialog = new AboutDialog(this.licenseManager))
+            {
+                dialog.ShowDialog(this);
+            }
         }
 
         private void OnMenuButtonClick(object sender, EventArgs e)

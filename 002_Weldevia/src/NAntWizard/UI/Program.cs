@@ -15,6 +15,8 @@ namespace Weldevia.NAntWizard.UI
     /// </summary>
     internal static class Program
     {
+        private static Assembly devSuiteAssembly;
+
         [STAThread]
         private static void Main()
         {
@@ -54,9 +56,16 @@ namespace Weldevia.NAntWizard.UI
 
         private static Assembly OnAssemblyResolve(object sender, ResolveEventArgs e)
         {
-            if (!e.Name.StartsWith("Qios.DevSuite"))
+            // Satellite resources are not embedded, so they are left to the default probing.
+            if (!e.Name.StartsWith("Qios.DevSuite") || e.Name.Contains(".resources"))
             {
                 return null;
+            }
+
+            // Loaded once, so later requests get the same assembly and its types.
+            if (devSuiteAssembly != null)
+            {
+                return devSuiteAssembly;
             }
 
             Stream compressedStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(
@@ -74,8 +83,11 @@ namespace Weldevia.NAntWizard.UI
                 DevSuiteAssemblyBytes.Add((byte)@byte);
                 @byte = decompressionStream.ReadByte();
             }
+            // Closes the resource stream as well.
+            decompressionStream.Dispose();
 
-            return AppDomain.CurrentDomain.Load(DevSuiteAssemblyBytes.ToArray());
+            devSuiteAssembly = AppDomain.CurrentDomain.Load(DevSuiteAssemblyBytes.ToArray());
+            return devSuiteAssembly;
         }
     }
 }

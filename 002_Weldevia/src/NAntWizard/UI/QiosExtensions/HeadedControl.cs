@@ -49,6 +49,9 @@ namespace Weldevia.NAntWizard.UI.QiosExtensions
 		{
 			if (disposing && (components != null))
 				components.Dispose();
+			// The title font is made for this control alone.
+			if (disposing)
+				title.Font.Dispose();
 			base.Dispose(disposing);
 		}
 

@@ -137,6 +137,9 @@ namespace Weldevia.NAntWizard.UI.QiosExtensions
 		{
 			if (disposing && (components != null))
 				components.Dispose();
+			// The parent form outlives the list, so it must not keep calling into it.
+			if (disposing && parentForm != null)
+				parentForm.MouseWheel -= OnParentFormMouseWheel;
 			base.Dispose(disposing);
 		}
 

@@ -69,6 +69,7 @@ namespace Weldevia.NAntWizard.UI.Steps {
                 // as a typed one.
                 pathInputBox.InputBox.Text = dialog.FileName;
             }
+            dialog.Dispose();
         }
 
         /// <summary>
@@ -92,7 +93,7 @@ namespace Weldevia.NAntWizard.UI.Steps {
         private void OnOkButtonClicked(object sender, QCompositeEventArgs e) {
             // The fallback path is set before raising OkClicked, so subscribers already see the
             // new path.
-            executableSearcher.FallbackPath = pathInputBox.InputBox.Text;
+            executableSearcher.FallbackPath = pathInputBox.InputBox.Text.Trim();
             if (okClickedDelegate != null) {
                 okClickedDelegate(this, EventArgs.Empty);
             }
