@@ -23,7 +23,7 @@ namespace Weldevia
             Contract.CheckNotNull(fileSystem);
 
             this.fileSystem = fileSystem;
-            this.cache = new Dictionary<IEnumerable, object>(new EqualutyComparer());
+            this.cache = new Dictionary<IEnumerable, object>(new EqualityComparer());
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace Weldevia
         /// Compares keys element by element in order. Its hash ignores order, which only adds
         /// collisions.
         /// </summary>
-        private class EqualutyComparer : IEqualityComparer<IEnumerable>
+        private class EqualityComparer : IEqualityComparer<IEnumerable>
         {
             #region IEqualityComparer<IEnumerable> Members
 
