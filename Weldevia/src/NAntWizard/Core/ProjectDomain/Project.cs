@@ -32,8 +32,8 @@ namespace Weldevia.NAntWizard.Core.ProjectDomain {
 						reader.Read(); // Initialize
 						// MoveToContent skips an XML declaration, if there is one, to reach the
 						// root. A root with any other name fails the check.
-						bool fileNameEquals = reader.MoveToContent() == XmlNodeType.Element && reader.Name == "project";
-						if (!fileNameEquals) {
+						bool rootIsProject = reader.MoveToContent() == XmlNodeType.Element && reader.Name == "project";
+						if (!rootIsProject) {
 							throw new InvalidProjectFileException(
 								"Root xml-element must be a <project>");
 						}

@@ -122,7 +122,7 @@ namespace Weldevia.NAntWizard.Core.ProjectDomain {
 				}
 				XmlDocument includedDocument = subprovider.GetDocument();
 
-				// Insert file content into current doucment
+				// Insert file content into current document
 				XmlNode insertParent = include.ParentNode;
 				XmlNode insertAfter = include;
 				// Each inserted node becomes the next anchor, which keeps the included children in

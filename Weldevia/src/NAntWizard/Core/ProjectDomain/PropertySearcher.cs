@@ -33,8 +33,7 @@ namespace Weldevia.NAntWizard.Core.ProjectDomain {
 				description = descrAttribute.Value;
 			}
 
-			Property property = new Property(name, description, MapValueConstraint(node));
-			return property;
+			return new Property(name, description, MapValueConstraint(node));
 		}
 
 		private static PropertyValueConstraint MapValueConstraint(XmlNode node) {

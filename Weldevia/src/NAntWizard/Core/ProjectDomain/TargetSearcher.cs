@@ -81,8 +81,8 @@ namespace Weldevia.NAntWizard.Core.ProjectDomain {
 			// Splits a list like "a, b,,c" into a, b and c. Names that match no target are dropped
 			// silently.
 			string[] names = commaSeparatedNames.Split(new string[] { "," }, System.StringSplitOptions.RemoveEmptyEntries);
-			foreach (string commaSeparatedName in names) {
-				string name = commaSeparatedName.Trim();
+			foreach (string untrimmedName in names) {
+				string name = untrimmedName.Trim();
 				if (foundTargets.ContainsKey(name))
 				{
 					mappedTargets.Add(foundTargets[name]);
