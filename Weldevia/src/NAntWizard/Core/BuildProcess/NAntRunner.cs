@@ -101,7 +101,7 @@ namespace Weldevia.NAntWizard.Core.BuildProcess {
 				this.project = project;
 				// Hosting starts inside the lock, after the already-running check. StopHosting
 				// runs on exit, so a second concurrent start would throw.
-				Communicator.StartHosting(); ;
+				Communicator.StartHosting();
 				cancelPending = false;
 				canceled = false;
 				knownExpectedTargets = targetNames;
@@ -114,7 +114,7 @@ namespace Weldevia.NAntWizard.Core.BuildProcess {
 				// Since we are redirecting output streams, this property must be false
 				process.StartInfo.UseShellExecute = false;
 				// NAnt stuff is redirected to get better control over it: ability to show log in a multiline textbox
-				// processing NAnt <artifactexposed> task, and so on
+				// processing NAnt <expose-artifact> task, and so on
 				process.StartInfo.RedirectStandardOutput = true;
 				process.StartInfo.RedirectStandardError = true;
 				// If RedirectStandardX is turned on, corresponding outputs must be consumed, to prevent

@@ -19,7 +19,7 @@ namespace Weldevia.NAntWizard.UI.Steps
 		#region Constants
 
 		private static readonly Color buildNotStartedColor = Color.Black;
-		private static readonly Color buildSuccededColor = Color.Green;
+		private static readonly Color buildSucceededColor = Color.Green;
 		private static readonly Color buildFailedColor = Color.Red;
 		private static readonly Color buildInProgressColor = Color.DarkBlue;
 
@@ -57,7 +57,7 @@ namespace Weldevia.NAntWizard.UI.Steps
 		#endregion
 
 		public BuildStep(ISelectedProjectProvider selectedProjectProvider, ISelectedTargetsProvider selectedTargetsProvider,
-			IPropertySpecificationProvider propertySpecificationProvider, NAntRunner nantRunner, ObjectStorage conigurationStorage)
+			IPropertySpecificationProvider propertySpecificationProvider, NAntRunner nantRunner, ObjectStorage configurationStorage)
 		{
 			#region Preconditions
 
@@ -65,7 +65,7 @@ namespace Weldevia.NAntWizard.UI.Steps
 			Contract.CheckNotNull(selectedTargetsProvider);
 			Contract.CheckNotNull(propertySpecificationProvider);
 			Contract.CheckNotNull(nantRunner);
-			Contract.CheckNotNull(conigurationStorage);
+			Contract.CheckNotNull(configurationStorage);
 
 			#endregion
 
@@ -76,7 +76,7 @@ namespace Weldevia.NAntWizard.UI.Steps
 
 			InitializeComponent();
 			
-			configuration = conigurationStorage.Pull<BuildStepConfiguration>();
+			configuration = configurationStorage.Pull<BuildStepConfiguration>();
 
 			// Shown in place of this step while the build executable cannot be found; OK asks for
 			// the step to be activated again.
@@ -167,7 +167,7 @@ namespace Weldevia.NAntWizard.UI.Steps
 			// The label text is looked up by the result name, so each BuildResult value needs a
 			// matching "ProgressLabel_" resource.
 			progressLabel.Text = Properties.Resources.ResourceManager.GetString("ProgressLabel_" + e.Result);
-			progressLabel.ForeColor = e.Result == BuildResult.Success ? buildSuccededColor : buildFailedColor;
+			progressLabel.ForeColor = e.Result == BuildResult.Success ? buildSucceededColor : buildFailedColor;
 			buildRunning = false;
 			controlButtonImage.Image = Properties.Resources.BuildButton;
 			controlButton.Enabled = true;
