@@ -32,7 +32,7 @@ namespace Weldevia.NAntWizard.UI
         private Qios.DevSuite.Components.QCompositeItemControl emailItemControl;
         private Weldevia.NAntWizard.UI.QiosExtensions.MarkupLabel emailLabel;
         private Qios.DevSuite.Components.QCompositeGroup copyrightGroup;
-        private Qios.DevSuite.Components.QCompositeItemControl copyrigntItemControl;
+        private Qios.DevSuite.Components.QCompositeItemControl copyrightItemControl;
         private Weldevia.NAntWizard.UI.QiosExtensions.MarkupLabel copyrightLabel;
         private Qios.DevSuite.Components.QCompositeImage logoImage;
 
@@ -92,7 +92,7 @@ namespace Weldevia.NAntWizard.UI
             this.emailItemControl = new Qios.DevSuite.Components.QCompositeItemControl();
             this.emailLabel = new Weldevia.NAntWizard.UI.QiosExtensions.MarkupLabel();
             this.copyrightGroup = new Qios.DevSuite.Components.QCompositeGroup();
-            this.copyrigntItemControl = new Qios.DevSuite.Components.QCompositeItemControl();
+            this.copyrightItemControl = new Qios.DevSuite.Components.QCompositeItemControl();
             this.copyrightLabel = new Weldevia.NAntWizard.UI.QiosExtensions.MarkupLabel();
             this.logoImage = new Qios.DevSuite.Components.QCompositeImage();
             this.closeButton = new System.Windows.Forms.Button();
@@ -202,12 +202,12 @@ namespace Weldevia.NAntWizard.UI
             // copyrightGroup
             // 
             this.copyrightGroup.Configuration.Margin = new Qios.DevSuite.Components.QMargin(0, 26, 0, 0);
-            this.copyrightGroup.Items.Add(this.copyrigntItemControl);
+            this.copyrightGroup.Items.Add(this.copyrightItemControl);
             // 
-            // copyrigntItemControl
+            // copyrightItemControl
             // 
-            this.copyrigntItemControl.Control = this.copyrightLabel;
-            this.copyrigntItemControl.ControlSize = new System.Drawing.Size(197, 26);
+            this.copyrightItemControl.Control = this.copyrightLabel;
+            this.copyrightItemControl.ControlSize = new System.Drawing.Size(197, 26);
             // 
             // copyrightLabel
             // 
@@ -228,7 +228,7 @@ namespace Weldevia.NAntWizard.UI
             // productInfoGroup
             // 
             resources.ApplyResources(this.productInfoGroup, "productInfoGroup");
-            this.productInfoGroup.ColorScheme.CompositeBorder.SetColor("OrangeGreen", System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(202)))), ((int)(((byte)(0))))), false);
+            this.productInfoGroup.ColorScheme.CompositeBorder.SetColor("OrangeGreen", System.Drawing.Color.FromArgb(255, 202, 0), false);
             this.productInfoGroup.ColorScheme.Themes.Add(new Qios.DevSuite.Components.QThemeInfo("OrangeGreen", null, null));
             this.productInfoGroup.Configuration.Appearance.BorderWidth = 2;
             this.productInfoGroup.Configuration.Appearance.Shape = new Qios.DevSuite.Components.QShape(Qios.DevSuite.Components.QBaseShapeType.RoundedContent);
@@ -239,7 +239,7 @@ namespace Weldevia.NAntWizard.UI
             // licensingInfoGroup
             // 
             resources.ApplyResources(this.licensingInfoGroup, "licensingInfoGroup");
-            this.licensingInfoGroup.ColorScheme.CompositeBorder.SetColor("OrangeGreen", System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(202)))), ((int)(((byte)(0))))), false);
+            this.licensingInfoGroup.ColorScheme.CompositeBorder.SetColor("OrangeGreen", System.Drawing.Color.FromArgb(255, 202, 0), false);
             this.licensingInfoGroup.ColorScheme.Themes.Add(new Qios.DevSuite.Components.QThemeInfo("OrangeGreen", null, null));
             this.licensingInfoGroup.Configuration.Appearance.BorderWidth = 2;
             this.licensingInfoGroup.Configuration.Appearance.Shape = new Qios.DevSuite.Components.QShape(Qios.DevSuite.Components.QBaseShapeType.RoundedContent);

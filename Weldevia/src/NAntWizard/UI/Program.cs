@@ -76,17 +76,17 @@ namespace Weldevia.NAntWizard.UI
             }
 
             GZipStream decompressionStream = new GZipStream(compressedStream, CompressionMode.Decompress);
-            List<byte> DevSuiteAssemblyBytes = new List<byte>((int)compressedStream.Length * 4);
+            List<byte> devSuiteAssemblyBytes = new List<byte>((int)compressedStream.Length * 4);
             int @byte = decompressionStream.ReadByte();
             while (@byte != -1)
             {
-                DevSuiteAssemblyBytes.Add((byte)@byte);
+                devSuiteAssemblyBytes.Add((byte)@byte);
                 @byte = decompressionStream.ReadByte();
             }
             // Closes the resource stream as well.
             decompressionStream.Dispose();
 
-            devSuiteAssembly = AppDomain.CurrentDomain.Load(DevSuiteAssemblyBytes.ToArray());
+            devSuiteAssembly = AppDomain.CurrentDomain.Load(devSuiteAssemblyBytes.ToArray());
             return devSuiteAssembly;
         }
     }

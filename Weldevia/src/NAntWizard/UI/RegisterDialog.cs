@@ -125,7 +125,7 @@ namespace Weldevia.NAntWizard.UI
             // 
             // step1Group
             // 
-            this.step1Group.ColorScheme.CompositeBorder.SetColor("OrangeGreen", System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(202)))), ((int)(((byte)(0))))), false);
+            this.step1Group.ColorScheme.CompositeBorder.SetColor("OrangeGreen", System.Drawing.Color.FromArgb(255, 202, 0), false);
             this.step1Group.ColorScheme.Themes.Add(new Qios.DevSuite.Components.QThemeInfo("OrangeGreen", null, null));
             this.step1Group.Configuration.Appearance.BorderWidth = 2;
             this.step1Group.Configuration.Appearance.Shape = new Qios.DevSuite.Components.QShape(Qios.DevSuite.Components.QBaseShapeType.RoundedContent);
@@ -155,7 +155,7 @@ namespace Weldevia.NAntWizard.UI
             // 
             // step2Group
             // 
-            this.step2Group.ColorScheme.CompositeBorder.SetColor("OrangeGreen", System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(202)))), ((int)(((byte)(0))))), false);
+            this.step2Group.ColorScheme.CompositeBorder.SetColor("OrangeGreen", System.Drawing.Color.FromArgb(255, 202, 0), false);
             this.step2Group.ColorScheme.Themes.Add(new Qios.DevSuite.Components.QThemeInfo("OrangeGreen", null, null));
             this.step2Group.Configuration.Appearance.BorderWidth = 2;
             this.step2Group.Configuration.Appearance.Shape = new Qios.DevSuite.Components.QShape(Qios.DevSuite.Components.QBaseShapeType.RoundedContent);
@@ -204,7 +204,7 @@ namespace Weldevia.NAntWizard.UI
             // 
             // step3Group
             // 
-            this.step3Group.ColorScheme.CompositeBorder.SetColor("OrangeGreen", System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(202)))), ((int)(((byte)(0))))), false);
+            this.step3Group.ColorScheme.CompositeBorder.SetColor("OrangeGreen", System.Drawing.Color.FromArgb(255, 202, 0), false);
             this.step3Group.ColorScheme.Themes.Add(new Qios.DevSuite.Components.QThemeInfo("OrangeGreen", null, null));
             this.step3Group.Configuration.Appearance.BorderWidth = 2;
             this.step3Group.Configuration.Appearance.Shape = new Qios.DevSuite.Components.QShape(Qios.DevSuite.Components.QBaseShapeType.RoundedContent);

@@ -126,10 +126,10 @@ namespace Weldevia.NAntWizard.UI.QiosExtensions
 			var controlArea = RectangleToScreen(new System.Drawing.Rectangle(Point.Empty, Size));
 			// e.Location is relative to the parent form, so both sides are brought to screen
 			// coordinates before the hit test.
-			var mousePostiton = parentForm.PointToScreen(e.Location);
+			var mousePosition = parentForm.PointToScreen(e.Location);
 
 			// Focusing the list when the wheel turns over it lets it scroll without a click first.
-			if (controlArea.Contains(mousePostiton))
+			if (controlArea.Contains(mousePosition))
 				Focus();
 		}
 

@@ -36,43 +36,43 @@ namespace Weldevia.NAntWizard.UI.Steps
         {
             this.immutableTextContainer = new QCompositeItemControl();
             this.descriptionLabel = new MarkupLabel();
-            QCompositeControl compositeControl1 = new QCompositeControl();
-            QCompositeGroup compositeGroup1 = new QCompositeGroup();
-            QCompositeImage compositeImage1 = new QCompositeImage();
-            QCompositeGroup compositeGroup2 = new QCompositeGroup();
+            QCompositeControl bottomLayerComposite = new QCompositeControl();
+            QCompositeGroup topLayerComposite = new QCompositeGroup();
+            QCompositeImage iconImage = new QCompositeImage();
+            QCompositeGroup textBlockGroup = new QCompositeGroup();
             MarkupLabel immutableTextLabel = new MarkupLabel();
             QCompositeItemControl descriptionContainer = new QCompositeItemControl();
-            ((ISupportInitialize)compositeControl1).BeginInit();
-            compositeControl1.SuspendLayout();
+            ((ISupportInitialize)bottomLayerComposite).BeginInit();
+            bottomLayerComposite.SuspendLayout();
             this.SuspendLayout();
 
             // 
-            // compositeControl1
+            // bottomLayerComposite
             // 
-            compositeControl1.Configuration.Appearance.BorderWidth = 0;
-            compositeControl1.Dock = DockStyle.Fill;
-            compositeControl1.Items.Add(compositeGroup1);
-            compositeControl1.Location = new Point(0, 0);
-            compositeControl1.Name = "bottomLayerComposite";
-            compositeControl1.Size = new Size(370, 306);
-            compositeControl1.TabIndex = 0;
+            bottomLayerComposite.Configuration.Appearance.BorderWidth = 0;
+            bottomLayerComposite.Dock = DockStyle.Fill;
+            bottomLayerComposite.Items.Add(topLayerComposite);
+            bottomLayerComposite.Location = new Point(0, 0);
+            bottomLayerComposite.Name = "bottomLayerComposite";
+            bottomLayerComposite.Size = new Size(370, 306);
+            bottomLayerComposite.TabIndex = 0;
             // 
-            // compositeGroup1
+            // topLayerComposite
             // 
-            compositeGroup1.Configuration.AlignmentHorizontal = QPartAlignment.Centered;
-            compositeGroup1.Configuration.AlignmentVertical = QPartAlignment.Centered;
-            compositeGroup1.Items.Add(compositeImage1);
-            compositeGroup1.Items.Add(compositeGroup2);
+            topLayerComposite.Configuration.AlignmentHorizontal = QPartAlignment.Centered;
+            topLayerComposite.Configuration.AlignmentVertical = QPartAlignment.Centered;
+            topLayerComposite.Items.Add(iconImage);
+            topLayerComposite.Items.Add(textBlockGroup);
             // 
-            // compositeImage1
+            // iconImage
             // 
-            compositeImage1.Image = Properties.Resources.InfoPane;
+            iconImage.Image = Properties.Resources.InfoPane;
             // 
-            // compositeGroup2
+            // textBlockGroup
             // 
-            compositeGroup2.Configuration.Direction = QPartDirection.Vertical;
-            compositeGroup2.Items.Add(this.immutableTextContainer);
-            compositeGroup2.Items.Add(descriptionContainer);
+            textBlockGroup.Configuration.Direction = QPartDirection.Vertical;
+            textBlockGroup.Items.Add(this.immutableTextContainer);
+            textBlockGroup.Items.Add(descriptionContainer);
             // 
             // immutableTextContainer
             // 
@@ -105,11 +105,11 @@ namespace Weldevia.NAntWizard.UI.Steps
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.Controls.Add(compositeControl1);
+            this.Controls.Add(bottomLayerComposite);
             this.Name = "InvalidProjectPane";
             this.Size = new Size(370, 306);
-            ((ISupportInitialize)compositeControl1).EndInit();
-            compositeControl1.ResumeLayout(false);
+            ((ISupportInitialize)bottomLayerComposite).EndInit();
+            bottomLayerComposite.ResumeLayout(false);
             this.ResumeLayout(false);
         }
 

@@ -288,7 +288,7 @@ namespace Weldevia.NAntWizard.UI.Steps {
             // listBox
             // 
             this.listBox.CheckBehavior = Weldevia.NAntWizard.UI.QiosExtensions.CheckBehavior.Exclusive;
-            this.listBox.ColorScheme.CompositeBorder.SetColor("OrangeGreen", System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(202)))), ((int)(((byte)(0))))), false);
+            this.listBox.ColorScheme.CompositeBorder.SetColor("OrangeGreen", System.Drawing.Color.FromArgb(255, 202, 0), false);
             this.listBox.ColorScheme.Themes.Add(new Qios.DevSuite.Components.QThemeInfo("OrangeGreen", null, null));
             this.listBox.Configuration.Appearance.BorderWidth = 2;
             this.listBox.Configuration.Appearance.Shape = new Qios.DevSuite.Components.QShape(Qios.DevSuite.Components.QBaseShapeType.RoundedContent);
@@ -301,7 +301,7 @@ namespace Weldevia.NAntWizard.UI.Steps {
             // 
             // descriptionControl
             // 
-            this.descriptionControl.ColorScheme.CompositeBorder.SetColor("OrangeGreen", System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(222)))), ((int)(((byte)(98))))), false);
+            this.descriptionControl.ColorScheme.CompositeBorder.SetColor("OrangeGreen", System.Drawing.Color.FromArgb(255, 222, 98), false);
             this.descriptionControl.ColorScheme.Themes.Add(new Qios.DevSuite.Components.QThemeInfo("OrangeGreen", null, null));
             this.descriptionControl.Configuration.Appearance.BorderWidth = 2;
             this.descriptionControl.Configuration.Appearance.Shape = new Qios.DevSuite.Components.QShape(Qios.DevSuite.Components.QBaseShapeType.RoundedContent);

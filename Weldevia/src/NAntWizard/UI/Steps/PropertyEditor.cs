@@ -9,9 +9,9 @@ namespace Weldevia.NAntWizard.UI.Steps
     internal abstract class PropertyEditor : QCompositeItem
     {
         /// <summary>
-        /// Backing delegate for the Commited event; null while there are no subscribers.
+        /// Backing delegate for the Committed event; null while there are no subscribers.
         /// </summary>
-        private EventHandler commitedDelegate;
+        private EventHandler committedDelegate;
         
         /// <summary>
         /// Hot and pressed states are turned off and padding is zeroed, so the editor does not
@@ -30,17 +30,17 @@ namespace Weldevia.NAntWizard.UI.Steps
         public abstract string PropertyValue { get; set; }
         
         /// <summary>
-        /// Fires when property editor's value is commited.
+        /// Fires when property editor's value is committed.
         /// </summary>
-        public event EventHandler Commited
+        public event EventHandler Committed
         {
             add
             {
-                commitedDelegate += value;
+                committedDelegate += value;
             }
             remove
             {
-                commitedDelegate -= value;
+                committedDelegate -= value;
             }
         }
 
@@ -54,9 +54,9 @@ namespace Weldevia.NAntWizard.UI.Steps
         protected void Commit()
         {
             // The null check avoids calling an empty delegate when nobody has subscribed.
-            if (commitedDelegate != null)
+            if (committedDelegate != null)
             {
-                commitedDelegate(this, EventArgs.Empty);
+                committedDelegate(this, EventArgs.Empty);
             }
         }
     }

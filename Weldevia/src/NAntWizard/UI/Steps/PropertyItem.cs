@@ -35,7 +35,6 @@ namespace Weldevia.NAntWizard.UI.Steps
             nameText.Configuration.MaximumSize = new Size(120, 0);
             nameText.Configuration.ShrinkHorizontal = true;
             nameText.Configuration.DrawTextOptions = QDrawTextOptions.EndEllipsis;
-            nameText.Configuration.AlignmentVertical = QPartAlignment.Centered;
             nameText.Title = property.Name;
             Items.Add(nameText);
 
@@ -49,7 +48,7 @@ namespace Weldevia.NAntWizard.UI.Steps
             {
                 editor = new StringPropertyEditor();
             }
-            editor.Commited += OnEditorCommited;
+            editor.Committed += OnEditorCommitted;
             editor.Configuration.ShrinkHorizontal = true;
             editor.Configuration.StretchHorizontal = true;
             editor.Configuration.Margin = new QMargin(2, 0, 0, 0);
@@ -126,7 +125,7 @@ namespace Weldevia.NAntWizard.UI.Steps
         /// Reverses the swap made on activation. Focus goes back to the list and this row stays
         /// selected, so keyboard navigation continues from here.
         /// </summary>
-        private void OnEditorCommited(object sender, EventArgs e)
+        private void OnEditorCommitted(object sender, EventArgs e)
         {
             SetTextValue(editor.PropertyValue);
             Items.Remove(editor);

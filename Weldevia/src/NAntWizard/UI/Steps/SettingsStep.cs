@@ -185,8 +185,8 @@ namespace Weldevia.NAntWizard.UI.Steps
             }
 
             Target defaultTarget = currentProject.DefaultTarget;
-            int displayableTargetCount = 0;
-            int displayedPrivateTargetCount = 0;
+            int publicTargetCount = 0;
+            int checkedPrivateTargetCount = 0;
             foreach(Target target in currentProject.GetTargets())
             {
                 TargetItem item = new TargetItem(target);
@@ -200,12 +200,12 @@ namespace Weldevia.NAntWizard.UI.Steps
                     item.Visible = togglePrivateTargetsButton.Checked;
                     if(item.Checked)
                     {
-                        displayedPrivateTargetCount++;
+                        checkedPrivateTargetCount++;
                     }
                 }
                 else
                 {
-                    displayableTargetCount++;
+                    publicTargetCount++;
                 }
 
                 targetListBox.ListItems.Add(item);
@@ -214,8 +214,8 @@ namespace Weldevia.NAntWizard.UI.Steps
             // Private targets are shown when no public target exists, when a checked target would
             // otherwise be hidden, or when they were left visible last time. For example, a script
             // with only private targets shows them all.
-            bool shoudDisplayPrivateTargets = displayableTargetCount == 0 || displayedPrivateTargetCount > 0 || Configuration.PrivateTargetsVisible;
-            if(shoudDisplayPrivateTargets != togglePrivateTargetsButton.Checked)
+            bool shouldDisplayPrivateTargets = publicTargetCount == 0 || checkedPrivateTargetCount > 0 || Configuration.PrivateTargetsVisible;
+            if(shouldDisplayPrivateTargets != togglePrivateTargetsButton.Checked)
             {
                 // Activating the button flips its checked state and raises ItemActivated, so the
                 // visibility of the items just added is updated.
@@ -386,7 +386,7 @@ namespace Weldevia.NAntWizard.UI.Steps
             // 
             this.targetListBox.CheckBehavior = CheckBehavior.Nonexclusive;
             this.targetListBox.ColorScheme.CompositeBorder.SetColor("OrangeGreen", Color.FromArgb(255, 202, 0), false);
-            this.targetListBox.ColorScheme.Themes.Add(new QThemeInfo("OrangeGreen", ((string)(null)), ((string)(null))));
+            this.targetListBox.ColorScheme.Themes.Add(new QThemeInfo("OrangeGreen", null, null));
             this.targetListBox.Configuration.Appearance.BorderWidth = 2;
             this.targetListBox.Configuration.Appearance.Shape = new QShape(QBaseShapeType.RoundedContent);
             this.targetListBox.Configuration.Direction = QPartDirection.Vertical;
@@ -398,7 +398,7 @@ namespace Weldevia.NAntWizard.UI.Steps
             // propertyListBox
             // 
             this.propertyListBox.ColorScheme.CompositeBorder.SetColor("OrangeGreen", Color.FromArgb(255, 202, 0), false);
-            this.propertyListBox.ColorScheme.Themes.Add(new QThemeInfo("OrangeGreen", ((string)(null)), ((string)(null))));
+            this.propertyListBox.ColorScheme.Themes.Add(new QThemeInfo("OrangeGreen", null, null));
             this.propertyListBox.Configuration.Appearance.BorderWidth = 2;
             this.propertyListBox.Configuration.Appearance.Shape = new QShape(QBaseShapeType.RoundedContent);
             this.propertyListBox.Configuration.Direction = QPartDirection.Vertical;
@@ -412,7 +412,7 @@ namespace Weldevia.NAntWizard.UI.Steps
             // descriptionComposite
             // 
             descriptionComposite.ColorScheme.CompositeBorder.SetColor("OrangeGreen", Color.FromArgb(255, 222, 98), false);
-            descriptionComposite.ColorScheme.Themes.Add(new QThemeInfo("OrangeGreen", ((string)(null)), ((string)(null))));
+            descriptionComposite.ColorScheme.Themes.Add(new QThemeInfo("OrangeGreen", null, null));
             descriptionComposite.Configuration.Appearance.BorderWidth = 2;
             descriptionComposite.Configuration.Appearance.Shape = new QShape(QBaseShapeType.RoundedContent);
             resources.ApplyResources(descriptionComposite, "descriptionComposite");
