@@ -166,11 +166,11 @@ namespace Weldevia.Tests
         {
             Assert.Throws<ArgumentNullException>(() => Contract.CheckNotNull<string>(null));
             Assert.Throws<ArgumentException>(() => Contract.CheckNotNullNorEmpty(""));
-            Assert.Throws<ArgumentException>(() => Contract.CheckContinuous(new object[] { 1, null }));
+            Assert.Throws<ArgumentException>(() => Contract.CheckNoNullElements(new object[] { 1, null }));
             Assert.Throws<ArgumentOutOfRangeException>(() => Contract.CheckRange(101, 0, 100));
             Assert.Throws<ArgumentOutOfRangeException>(() => Contract.CheckIndexValid(0, new int[0]));
             Contract.CheckRange(100, 0, 100);
-            Contract.CheckContinuous(new object[0]);
+            Contract.CheckNoNullElements(new object[0]);
         }
     }
 }

@@ -40,9 +40,9 @@ namespace Weldevia
         }
 
         /// <summary>
-        /// Despite the name, this checks that no element is null. An empty array passes.
+        /// An empty array passes.
         /// </summary>
-        public static void CheckContinuous<T>(T[] array) where T : class
+        public static void CheckNoNullElements<T>(T[] array) where T : class
         {
             CheckNotNull(array);
 
@@ -58,7 +58,7 @@ namespace Weldevia
         /// <summary>
         /// Enumerates the whole collection, so a lazy sequence is run once by this check.
         /// </summary>
-        public static void CheckContinuous(IEnumerable collection)
+        public static void CheckNoNullElements(IEnumerable collection)
         {
             CheckNotNull(collection);
 

@@ -59,7 +59,7 @@ namespace Weldevia
         public void Put(object obj, params object[] identities)
         {
             Contract.CheckNotNull(obj);
-            Contract.CheckContinuous(identities);
+            Contract.CheckNoNullElements(identities);
 
             IEnumerable cacheKey = GetCacheKey(obj.GetType(), identities);
 
@@ -72,7 +72,7 @@ namespace Weldevia
         /// </summary>
         public T Pull<T>(params object[] identities)
         {
-            Contract.CheckContinuous(identities);
+            Contract.CheckNoNullElements(identities);
 
             IEnumerable cacheKey = GetCacheKey(typeof(T), identities);
 

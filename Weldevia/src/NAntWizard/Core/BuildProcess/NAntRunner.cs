@@ -77,7 +77,7 @@ namespace Weldevia.NAntWizard.Core.BuildProcess {
 			Contract.CheckNotNull(project);
 			// Target names are gathered together with all their transitive dependencies. The
 			// progress calculation relies on this set.
-			Contract.CheckContinuous(targets);
+			Contract.CheckNoNullElements(targets);
 
 			string nantPath = executableSearcher.GetPath();
 			if (nantPath == null)

@@ -8,8 +8,8 @@ namespace Weldevia.NAntWizard.Core.ProjectDomain {
 		private string[] validValues;
 
 		public PropertyEnumConstraint(string[] validValues) {
-			// The value list comes from items/item elements and must satisfy CheckContinuous.
-			Contract.CheckContinuous(validValues);
+			// The value list comes from items/item elements and must satisfy CheckNoNullElements.
+			Contract.CheckNoNullElements(validValues);
 
 			this.validValues = validValues;
 		}

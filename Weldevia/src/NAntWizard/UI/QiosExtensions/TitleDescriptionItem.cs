@@ -11,9 +11,9 @@ namespace Weldevia.NAntWizard.UI.QiosExtensions
         public TitleDescriptionItem(string title, params string[] description)
         {
             Contract.CheckNotNull(title);
-            // The description parts are validated by Contract.CheckContinuous before any line is
+            // The description parts are validated by Contract.CheckNoNullElements before any line is
             // created from them.
-            Contract.CheckContinuous(description);
+            Contract.CheckNoNullElements(description);
 
             Configuration.Direction = QPartDirection.Vertical;
             Configuration.HasHotState = QTristateBool.False;

@@ -9,7 +9,7 @@ namespace Weldevia.NAntWizard.UI.Steps
     {
         public EnumPropertyEditor(string[] values)
         {
-            Contract.CheckContinuous(values);
+            Contract.CheckNoNullElements(values);
             
             InputBox.Configuration.InputStyle = QInputBoxStyle.DropDownList;
             // A leading empty entry lets the user clear the value.
